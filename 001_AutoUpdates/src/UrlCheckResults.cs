@@ -1,0 +1,10 @@
+namespace AutoUpdates
+{
+    public enum UrlCheckResults : int
+    {
+        None,
+        Success,
+        NotFound404,
+        UnknownError
+    }
+}

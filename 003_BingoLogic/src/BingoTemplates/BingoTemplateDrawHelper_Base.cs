@@ -1,0 +1,9 @@
+using System.Drawing.Drawing2D;
+
+namespace BingoLogic.BingoTemplates
+{
+    /// <summary>
+    /// Reports progress as current out of total.
+    /// </summary>
+    public delegate void ProgressEventHandlerX(object sender, int current, int total);
+}

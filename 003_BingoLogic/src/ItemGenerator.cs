@@ -1,0 +1,9 @@
+using System.Security.Cryptography;
+
+namespace BingoLogic
+{
+    /// <summary>
+    /// Signature for item generation progress events.
+    /// </summary>
+    public delegate void ItemGenerationInProgressEventHandler(object sender, ItemGenerationInProgressEventArgs e);
+}

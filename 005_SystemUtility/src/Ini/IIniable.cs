@@ -1,0 +1,7 @@
+namespace SystemUtility.Ini
+{
+    public interface IIniable
+    {
+        IIniFile ToIniFile(string pName);
+    }
+}
