@@ -278,6 +278,16 @@ namespace BingoLogic
             wM.AssignToProps(pProps);
         }
 
+        /// <summary>
+        /// Parses pIniText as the BingoProps.ini of a file and assigns it to pProps.
+        /// </summary>
+        public static void FromString(string pIniText, BingoProps pProps)
+        {
+            var wLines = pIniText.Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
+            var wM = new BingoIni(IniFile.FromIniFile(BingoProps_ini, wLines));
+            wM.AssignToProps(pProps);
+        }
+
         private static void ExtractBingoFileData(string pPath, BingoFile pBingoFile)
         {
             var wIni = IniFile.FromIniFile(pPath);

@@ -568,7 +568,7 @@ namespace BingoLogic
                 return HasProperty(PROP_PageHeaderFont);
             }
         }
-        public Font PageHeaderPageHeaderFont
+        public Font PageHeaderFont
         {
             get
             {

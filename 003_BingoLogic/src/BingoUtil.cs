@@ -39,7 +39,7 @@ namespace BingoLogic
         {
             get
             {
-                return Logger.LMisc.ParsePath(Properties.Settings.Default.BingoItemsDir);
+                return KeyGenLogic.LMisc.ParsePath(Properties.Settings.Default.BingoItemsDir);
             }
             set { Properties.Settings.Default.BingoItemsDir = value; }
         }
@@ -48,7 +48,7 @@ namespace BingoLogic
         {
             get
             {
-                return Logger.LMisc.ParsePath(Properties.Settings.Default.TemplateDir);
+                return KeyGenLogic.LMisc.ParsePath(Properties.Settings.Default.TemplateDir);
             }
             set { Properties.Settings.Default.TemplateDir = value; }
         }
