@@ -5,6 +5,7 @@ namespace KeyGenLogic {
 	public enum KeyGenModes {
 		None = 0
 		, TimeLimited = 1
+		, Bingo_1_0_US = 2
 		, Unlimited = 8
 	}
 }

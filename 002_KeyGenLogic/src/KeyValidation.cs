@@ -11,5 +11,6 @@ namespace KeyGenLogic {
 
 			, DateFileNotFound = 7
 			, DateOnSystemChanged = 8
+			, KeyValidationTampered = 9
 	}
 }

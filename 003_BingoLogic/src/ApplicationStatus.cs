@@ -11,6 +11,11 @@ namespace BingoLogic
         None,
         Trial,
         Expired,
-        Registered
+        Registered,
+        /// <summary>
+        /// Registered with a Bingo 1.0 US key; the same value as Registered.
+        /// </summary>
+        RegisteredGenUS = Registered,
+        UnRegistered = Trial
     }
 }

@@ -3,7 +3,6 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using AutoUpdates;
 using Xunit;
 
@@ -27,32 +26,30 @@ namespace BingoMaker.Tests
             mUrl = string.Format("http://127.0.0.1:{0}/", port);
             mListener.Prefixes.Add(mUrl);
             mListener.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
+            mListener.BeginGetContext(Serve, null);
         }
 
-        private void Serve()
+        private void Serve(IAsyncResult pResult)
         {
-            while (mListener.IsListening)
+            try
             {
-                try
+                var context = mListener.EndGetContext(pResult);
+                mListener.BeginGetContext(Serve, null);
+                var path = context.Request.Url.AbsolutePath;
+                byte[] body = path == "/lastversion.html" ? Encoding.ASCII.GetBytes("2.5\n") : path == "/files/setup.exe" ? Installer : null;
+                context.Response.StatusCode = body == null ? 404 : 200;
+                if (body != null)
                 {
-                    var context = mListener.GetContext();
-                    var path = context.Request.Url.AbsolutePath;
-                    byte[] body = path == "/lastversion.html" ? Encoding.ASCII.GetBytes("2.5\n") : path == "/files/setup.exe" ? Installer : null;
-                    context.Response.StatusCode = body == null ? 404 : 200;
-                    if (body != null)
+                    context.Response.ContentLength64 = body.Length;
+                    if (context.Request.HttpMethod != "HEAD")
                     {
-                        context.Response.ContentLength64 = body.Length;
-                        if (context.Request.HttpMethod != "HEAD")
-                        {
-                            context.Response.OutputStream.Write(body, 0, body.Length);
-                        }
+                        context.Response.OutputStream.Write(body, 0, body.Length);
                     }
-                    context.Response.Close();
                 }
-                catch (Exception)
-                {
-                }
+                context.Response.Close();
+            }
+            catch (Exception)
+            {
             }
         }
 
