@@ -65,6 +65,19 @@ using System.CodeDom.Compiler;
 		public Settings()
 		{
 		}
+
+		/// <summary>
+		/// Mono writes a setting that was never set as empty text, so each one is set to its own
+		/// value before saving.
+		/// </summary>
+		public override void Save()
+		{
+			foreach (SettingsProperty property in Properties)
+			{
+				this[property.Name] = this[property.Name];
+			}
+			base.Save();
+		}
 // — — — — — — — — — — — — — — — — — — — — — — — — — — — — — — — — — — — — —
 #endregion
 

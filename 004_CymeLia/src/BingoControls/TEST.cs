@@ -62,9 +62,7 @@ namespace CymeLia.BingoControls
             mDraw.DoDraw1(
                 e.Graphics, 
                 this.mItems, 
-                ref start, 
-                0, 
-                false);
+                ref start);
         }
     }
 }
