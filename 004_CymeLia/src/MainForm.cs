@@ -1,10 +1,15 @@
 namespace CymeLia
 {
     using System;
+    using System.Collections.Generic;
     using System.Drawing;
+    using System.Drawing.Imaging;
+    using System.IO;
     using System.Windows.Forms;
 
     using BingoLogic;
+    using BingoLogic.BingoTemplates;
+    using BingoLogic.Pdf;
 
     using Misc = SystemUtility.Misc;
 
@@ -19,6 +24,8 @@ namespace CymeLia
         public static bool IsFirstRun;
 
         private BingoBoard mBoard;
+        private readonly BingoWordListCollection mWordLists = new BingoWordListCollection();
+        private bool mShowingItems;
 
         /// <summary>
         /// Raised when the user asks for the licence key dialog.
@@ -29,6 +36,8 @@ namespace CymeLia
         {
             SplashScreen.ShowSplashScreen();
             this.InitializeComponent();
+            this.mWordLists.LoadDirectory(BingoUtil.BingoItemsDir);
+            this.ShowWordLists();
             this.SetBoard(pNewBoard ? AppUtil.CreateDefaultBoard() : new BingoBoard());
         }
 
@@ -63,10 +72,90 @@ namespace CymeLia
             this.SetBoard(BingoBoard.Create(file));
         }
 
+        /// <summary>
+        /// Saves the card with its properties and items; the file's name is the card's name.
+        /// </summary>
+        internal void SaveFile(string pPath)
+        {
+            BingoFile file = new BingoFile();
+            file.BingoProps = this.mBoard.Properties;
+            file.Items = this.mBoard.BingoItems;
+            file.Name = Path.GetFileNameWithoutExtension(pPath);
+            BingoFile.SaveFile(pPath, file);
+        }
+
+        /// <summary>
+        /// Makes the cards and writes them with their call list to a PDF. Returns the message for
+        /// the user. The board's items are used as scratch space, so they are put back at the end.
+        /// </summary>
+        internal string CreatePdf(string pPath)
+        {
+            BingoProps props = this.mBoard.Properties;
+            List<string> items = new List<string>(this.mBoard.BingoItems);
+            if (props.UseBINGOStyle && items.Count < this.mBoard.MinNumberOfItemsForBINGOStyle)
+            {
+                return string.Format("BINGO style needs at least {0} items; the card has {1}.", this.mBoard.MinNumberOfItemsForBINGOStyle, items.Count);
+            }
+            if (props.UseBINGOStyle)
+            {
+                BingoUtil.RecalcAndSpreadDividers(this.mBoard, items);
+            }
+            int cardItems = this.mBoard.Rows * this.mBoard.Columns;
+            if (!this.mBoard.MiddleHasItem)
+            {
+                --cardItems;
+            }
+            BingoItemsGenerator generator = new BingoItemsGenerator(cardItems, props.OptimizeForBlackout, props.UseBINGOStyle, !props.MiddleHasItem, props.NumberOfCards, props.BingoDividers, cardItems == 0);
+            generator.ItemGenerationInProgress += delegate(object sender, ItemGenerationInProgressEventArgs e) { this.ShowProgress("Making the cards", e.CardsGenerated); };
+            try
+            {
+                List<List<string>> lists = generator.GetBingoLists(this.mBoard, items);
+                if (lists.Count == 0)
+                {
+                    return "The cards could not be made from these items. Add items or make fewer cards.";
+                }
+                PdfGenerator pdf = new PdfGenerator();
+                pdf.ItemGenerated += delegate(object sender, ItemGenerationInProgressEventArgs e) { this.ShowProgress("Writing the PDF", e.CardsGenerated); };
+                pdf.GeneratePdf(this.mBoard, LangResource.BingoNoItem, pPath, (int)props.PDFDpi, items, ImageFormat.Jpeg, lists);
+                return string.Format("The PDF is at {0}", pPath);
+            }
+            finally
+            {
+                this.mBoard.BingoItems.Clear();
+                this.mBoard.BingoItems.AddRange(items);
+                this.ShowProgress(string.Empty, 0);
+                this.RedrawPreview();
+            }
+        }
+
+        private void ShowProgress(string pText, int pCards)
+        {
+            int cards = Math.Max(1, this.mBoard.Properties.NumberOfCards);
+            this.mStatusLabel.Text = pText.Length == 0 ? pText : string.Format("{0}: {1} of {2} cards", pText, pCards, cards);
+            this.mProgressBar.Maximum = cards;
+            this.mProgressBar.Value = Math.Min(pCards, cards);
+            this.mStatusPanel.Refresh();
+        }
+
         private void SetBoard(BingoBoard pBoard)
         {
             this.mBoard = pBoard;
+            this.mShowingItems = true;
+            this.mItemsTextBox.Lines = pBoard.BingoItems.ToArray();
+            this.mShowingItems = false;
+            this.mPropertyGrid.SelectedObject = pBoard;
             this.RedrawPreview();
+        }
+
+        private void ShowWordLists()
+        {
+            this.mWordListBox.BeginUpdate();
+            this.mWordListBox.Items.Clear();
+            foreach (BingoWordList list in this.mWordLists.Filter(this.mFilterTextBox.Text, true, true, true))
+            {
+                this.mWordListBox.Items.Add(list);
+            }
+            this.mWordListBox.EndUpdate();
         }
 
         private void RedrawPreview()
@@ -98,6 +187,67 @@ namespace CymeLia
         private void mPreview_Resize(object sender, EventArgs e)
         {
             this.RedrawPreview();
+        }
+
+        private void mItemsTextBox_TextChanged(object sender, EventArgs e)
+        {
+            if (this.mShowingItems)
+            {
+                return;
+            }
+            this.mBoard.BingoItems.Clear();
+            this.mBoard.BingoItems.AddRange(BingoUtil.CleanBingoItems(this.mItemsTextBox.Lines));
+            this.RedrawPreview();
+        }
+
+        private void mFilterTextBox_TextChanged(object sender, EventArgs e)
+        {
+            this.ShowWordLists();
+        }
+
+        private void mWordListBox_Format(object sender, ListControlConvertEventArgs e)
+        {
+            BingoWordList list = (BingoWordList)e.ListItem;
+            e.Value = string.Format("{0} ({1}): {2}", list.Name, list.Category, list.SampleItems);
+        }
+
+        private void mWordListBox_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            BingoWordList list = this.mWordListBox.SelectedItem as BingoWordList;
+            if (list != null)
+            {
+                this.mItemsTextBox.Lines = BingoUtil.CleanBingoItems(list.Items.Split('\n')).ToArray();
+            }
+        }
+
+        private void mPropertyGrid_PropertyValueChanged(object s, PropertyValueChangedEventArgs e)
+        {
+            this.RedrawPreview();
+        }
+
+        private void mSaveButton_Click(object sender, EventArgs e)
+        {
+            using (SaveFileDialog dialog = new SaveFileDialog())
+            {
+                dialog.Filter = "Bingo cards (*.bng)|*.bng";
+                dialog.InitialDirectory = BingoUtil.TemplateDir;
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                {
+                    this.SaveFile(dialog.FileName);
+                }
+            }
+        }
+
+        private void mPdfButton_Click(object sender, EventArgs e)
+        {
+            using (SaveFileDialog dialog = new SaveFileDialog())
+            {
+                dialog.Filter = "PDF files (*.pdf)|*.pdf";
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                {
+                    MessageBox.Show(this, this.CreatePdf(dialog.FileName), this.Text);
+                }
+            }
         }
 
         private void mOpenButton_Click(object sender, EventArgs e)

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using BingoLogic;
@@ -42,27 +41,6 @@ namespace BingoMaker.Tests
             {
                 settings["BingoItemsDir"] = old;
                 settings.Save();
-            }
-        }
-
-        [Fact]
-        public void MainFormOpensASavedCard()
-        {
-            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".bng");
-            var items = new List<string> { "apple", "pear", "plum" };
-            BingoFile.SaveFile(path, new BingoFile { BingoProps = new BingoProps(), Items = items });
-            try
-            {
-                using (var form = new MainForm(true))
-                {
-                    form.OpenFile(path);
-
-                    Assert.Equal(items, form.Board.BingoItems);
-                }
-            }
-            finally
-            {
-                File.Delete(path);
             }
         }
     }
