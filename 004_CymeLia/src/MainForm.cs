@@ -11,6 +11,8 @@ namespace CymeLia
     using BingoLogic.BingoTemplates;
     using BingoLogic.Pdf;
 
+    using AutoUpdates.UI;
+
     using Misc = SystemUtility.Misc;
 
     /// <summary>
@@ -26,6 +28,7 @@ namespace CymeLia
         private BingoBoard mBoard;
         private readonly BingoWordListCollection mWordLists = new BingoWordListCollection();
         private bool mShowingItems;
+        private UpdateUIManager mUpdateManager;
 
         /// <summary>
         /// Raised when the user asks for the licence key dialog.
@@ -182,6 +185,9 @@ namespace CymeLia
             {
                 Misc.StartIExplorer(CymeLiaSettings.LinkCymeLiaWelcome);
             }
+            Properties.Settings settings = Properties.Settings.Default;
+            this.mUpdateManager = new UpdateUIManager(this, settings.LinkCymeLiaVersionInfo, settings.ProductCode, settings.LinkCymeLiaInstaller);
+            this.mUpdateManager.CheckForUpdatesAsync();
         }
 
         private void mPreview_Resize(object sender, EventArgs e)

@@ -227,6 +227,51 @@ using System.CodeDom.Compiler;
 			}
 		}
 
+		[DebuggerNonUserCode()]
+		[UserScopedSetting()]
+		[DefaultSettingValue("http://www.cymelia.example/files/lastversion.html")]
+		public string LinkCymeLiaVersionInfo
+		{
+			get
+			{
+				return ((string)(this["LinkCymeLiaVersionInfo"]));
+			}
+			set
+			{
+				this["LinkCymeLiaVersionInfo"] = value;
+			}
+		}
+
+		[DebuggerNonUserCode()]
+		[UserScopedSetting()]
+		[DefaultSettingValue("http://www.cymelia.example/files/cymeliasetup.exe")]
+		public string LinkCymeLiaInstaller
+		{
+			get
+			{
+				return ((string)(this["LinkCymeLiaInstaller"]));
+			}
+			set
+			{
+				this["LinkCymeLiaInstaller"] = value;
+			}
+		}
+
+		[DebuggerNonUserCode()]
+		[UserScopedSetting()]
+		[DefaultSettingValue("{7FD3EB1B-5325-4CE1-ADE0-B1677CCFE83C}")]
+		public string ProductCode
+		{
+			get
+			{
+				return ((string)(this["ProductCode"]));
+			}
+			set
+			{
+				this["ProductCode"] = value;
+			}
+		}
+
 		public Settings()
 		{
 		}

@@ -1,0 +1,50 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using AutoUpdates;
+using Xunit;
+
+namespace BingoMaker.Tests
+{
+    public class AutoUpdatesTests
+    {
+        [Fact]
+        public void UpdaterInTheTempFolderPerformsTheUpdate()
+        {
+            // The temp folder of the run is a folder of the test's own, holding the updater's copy.
+            var temp = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+            var updater = Path.Combine(temp, "AutoUpdates.exe");
+            File.Copy(typeof(Updater).Assembly.Location, updater);
+            int endedProcess;
+            using (var ended = Process.Start("true"))
+            {
+                ended.WaitForExit();
+                endedProcess = ended.Id;
+            }
+            var start = new ProcessStartInfo("mono", string.Format("\"{0}\" {{PRODUCT}} procid={1} /bin/true", updater, endedProcess));
+            start.UseShellExecute = false;
+            start.RedirectStandardOutput = true;
+            start.RedirectStandardInput = true;
+            start.WorkingDirectory = temp;
+            start.EnvironmentVariables["TMPDIR"] = temp;
+            try
+            {
+                string output;
+                using (var process = Process.Start(start))
+                {
+                    process.StandardInput.Close();
+                    output = process.StandardOutput.ReadToEnd();
+                    process.WaitForExit();
+                }
+
+                Assert.Contains("Updater is performing update...", output);
+                Assert.Contains("Exe path = /bin/true", output);
+                Assert.Contains("Product Code = {PRODUCT}", output);
+            }
+            finally
+            {
+                Directory.Delete(temp, true);
+            }
+        }
+    }
+}
