@@ -25,6 +25,8 @@ namespace CymeLia
         /// </summary>
         public static bool IsFirstRun;
 
+        private const string CardFilter = "Bingo cards (*.bng)|*.bng";
+
         private BingoBoard mBoard;
         private readonly BingoWordListCollection mWordLists = new BingoWordListCollection();
         private bool mShowingItems;
@@ -233,39 +235,41 @@ namespace CymeLia
 
         private void mSaveButton_Click(object sender, EventArgs e)
         {
-            using (SaveFileDialog dialog = new SaveFileDialog())
+            string path = this.AskForPath(new SaveFileDialog(), CardFilter, BingoUtil.TemplateDir);
+            if (path != null)
             {
-                dialog.Filter = "Bingo cards (*.bng)|*.bng";
-                dialog.InitialDirectory = BingoUtil.TemplateDir;
-                if (dialog.ShowDialog(this) == DialogResult.OK)
-                {
-                    this.SaveFile(dialog.FileName);
-                }
+                this.SaveFile(path);
             }
         }
 
         private void mPdfButton_Click(object sender, EventArgs e)
         {
-            using (SaveFileDialog dialog = new SaveFileDialog())
+            string path = this.AskForPath(new SaveFileDialog(), "PDF files (*.pdf)|*.pdf", null);
+            if (path != null)
             {
-                dialog.Filter = "PDF files (*.pdf)|*.pdf";
-                if (dialog.ShowDialog(this) == DialogResult.OK)
-                {
-                    MessageBox.Show(this, this.CreatePdf(dialog.FileName), this.Text);
-                }
+                MessageBox.Show(this, this.CreatePdf(path), this.Text);
             }
         }
 
         private void mOpenButton_Click(object sender, EventArgs e)
         {
-            using (OpenFileDialog dialog = new OpenFileDialog())
+            string path = this.AskForPath(new OpenFileDialog(), CardFilter, BingoUtil.TemplateDir);
+            if (path != null)
             {
-                dialog.Filter = "Bingo cards (*.bng)|*.bng";
-                dialog.InitialDirectory = BingoUtil.TemplateDir;
-                if (dialog.ShowDialog(this) == DialogResult.OK)
-                {
-                    this.OpenFile(dialog.FileName);
-                }
+                this.OpenFile(path);
+            }
+        }
+
+        /// <summary>
+        /// Shows the file dialog; null when the user cancels.
+        /// </summary>
+        private string AskForPath(FileDialog pDialog, string pFilter, string pInitialDirectory)
+        {
+            using (pDialog)
+            {
+                pDialog.Filter = pFilter;
+                pDialog.InitialDirectory = pInitialDirectory;
+                return pDialog.ShowDialog(this) == DialogResult.OK ? pDialog.FileName : null;
             }
         }
 
