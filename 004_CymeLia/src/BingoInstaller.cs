@@ -48,7 +48,7 @@ namespace CymeLia
             // step throw.
             try
             {
-                string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), "CymeLia\\PostInstStarter.exe");
+                string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), "CymeLia", "PostInstStarter.exe");
                 try
                 {        
                     // A missing helper is not an error; nothing is started.
