@@ -16,8 +16,8 @@ namespace CymeLia
         private PictureBox mPreview;
         private Panel mLeftPanel;
         private Label mWordListLabel;
-        private TextBox mFilterTextBox;
-        private ListBox mWordListBox;
+        internal TextBox mFilterTextBox;
+        internal ListBox mWordListBox;
         private Label mItemsLabel;
         internal TextBox mItemsTextBox;
         private PropertyGrid mPropertyGrid;

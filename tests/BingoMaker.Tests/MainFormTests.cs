@@ -32,6 +32,31 @@ namespace BingoMaker.Tests
         }
 
         [Fact]
+        public void ChosenWordListFillsTheCard()
+        {
+            File.WriteAllText(Path.Combine(mDir, "Animals.Farm.txt"), "cow\r\npig\r\n\r\nhen\r\n");
+            File.WriteAllText(Path.Combine(mDir, "Planets.txt"), "Mars");
+            var old = (string)BingoUtil.GetAppSettings()["BingoItemsDir"];
+            BingoUtil.BingoItemsDir = mDir;
+            try
+            {
+                using (var form = new MainForm(true))
+                {
+                    form.mFilterTextBox.Text = "farm";
+                    Assert.Equal(1, form.mWordListBox.Items.Count);
+
+                    form.mWordListBox.SelectedIndex = 0;
+
+                    Assert.Equal(new[] { "cow", "pig", "hen" }, form.Board.BingoItems);
+                }
+            }
+            finally
+            {
+                BingoUtil.BingoItemsDir = old;
+            }
+        }
+
+        [Fact]
         public void EditedCardSavesAndOpensAgain()
         {
             var path = Path.Combine(mDir, "edited.bng");
