@@ -16,7 +16,8 @@ namespace CymeLia
     using Misc = SystemUtility.Misc;
 
     /// <summary>
-    /// The main window: the card's preview and the commands on it.
+    /// The main window: the card's items, word lists and properties, its preview, and the commands
+    /// on it.
     /// </summary>
     public partial class MainForm : Form
     {
