@@ -43,7 +43,7 @@ namespace BingoMaker.Tests
                 using (var form = new MainForm(true))
                 {
                     form.mFilterTextBox.Text = "farm";
-                    Assert.Equal(1, form.mWordListBox.Items.Count);
+                    Assert.Single(form.mWordListBox.Items);
 
                     form.mWordListBox.SelectedIndex = 0;
 
