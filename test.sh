@@ -10,7 +10,7 @@ for pkg in mono-devel libgdiplus xvfb xauth fonts-dejavu-core; do
 done
 if [ ${#need[@]} -gt 0 ]; then
   apt-get update || exit 1
-  DEBIAN_FRONTEND=noninteractive apt-get install -y --no-install-recommends "${need[@]}" || exit 1
+  DEBIAN_FRONTEND=noninteractive apt-get install -y "${need[@]}" || exit 1
 fi
 
 dotnet restore BingoMaker.sln || exit 1
