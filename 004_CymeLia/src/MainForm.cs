@@ -141,6 +141,7 @@ namespace CymeLia
             this.mProgressBar.Maximum = cards;
             this.mProgressBar.Value = Math.Min(pCards, cards);
             this.mStatusPanel.Refresh();
+            this.mStatusLabel.Refresh();
         }
 
         private void SetBoard(BingoBoard pBoard)

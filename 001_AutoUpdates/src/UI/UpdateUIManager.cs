@@ -108,7 +108,7 @@ namespace AutoUpdates.UI
                     mProgressForm.Show();
                 }
 
-                if(mUpdateCheckWorker.CancellationPending == true)
+                if(mUpdateWorker.CancellationPending == true)
                 {
                     MessageBox.Show("Aborted by user");
                     mProgressForm.Close();
