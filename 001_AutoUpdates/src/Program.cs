@@ -35,7 +35,7 @@ namespace AutoUpdates
                 if (dirTemp.FullName.ToLower().TrimEnd(new char[] { '\\' }) != dirCur.FullName.ToLower().TrimEnd(new char[] { '\\' }))
                 {
                     //First copy file to temp path
-                    var sourceExePath = Path.Combine(Directory.GetCurrentDirectory(), "AutoUpdates.exe");
+                    var sourceExePath = Path.Combine(curDir, "AutoUpdates.exe");
                     var destExePath = Path.Combine(Path.GetTempPath(), "AutoUpdates.exe");
 
                     Console.WriteLine("Copying files...");
@@ -51,7 +51,7 @@ namespace AutoUpdates
                     Console.WriteLine("Exe path = {0}", exePathToUpdate);
                     Console.WriteLine("Dest path = {0}", destExePath);
 
-                    Process.Start(destExePath, String.Format("{0} {1}", productCode, exePathToUpdate));
+                    Process.Start(destExePath, String.Format("{0} \"{1}\"", productCode, exePathToUpdate));
 
                 }
                 else

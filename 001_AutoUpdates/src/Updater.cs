@@ -182,7 +182,7 @@ namespace AutoUpdates
         {
             if(!String.IsNullOrEmpty(pUrl))
             {
-                var parts = pUrl.Split(new char[] { '/' });
+                var parts = pUrl.Split(new char[] { '?' })[0].TrimEnd(new char[] { '/' }).Split(new char[] { '/' });
 
                 if(parts.Length > 0)
                 {

@@ -29,6 +29,8 @@ namespace AutoUpdates
                 {
                     size = 0;
                 }
+
+                response.Close();
             }
             catch
             {
@@ -81,7 +83,8 @@ namespace AutoUpdates
                 }
                 catch (Exception)
                 {
-                    //will return the current content stream!
+                    //the content stream of this response is already read and closed
+                    throw;
                 }
             }
             
@@ -113,7 +116,7 @@ namespace AutoUpdates
                 }
                 else
                 {
-                    pStatus = (UrlCheckResults)webEx.Status;
+                    pStatus = UrlCheckResults.UnknownError;
                 }
 
                 Console.WriteLine(webEx.Message);

@@ -46,5 +46,40 @@ namespace BingoMaker.Tests
                 Directory.Delete(temp, true);
             }
         }
+
+        [Fact]
+        public void UpdaterStartedElsewhereRestartsFromTheTempFolderWithTheWholeInstallerPath()
+        {
+            var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+            var folder = Directory.CreateDirectory(Path.Combine(root, "program")).FullName;
+            var temp = Directory.CreateDirectory(Path.Combine(root, "temp")).FullName;
+            var installer = Path.Combine(root, "my  setup", "setup.exe");
+            File.Copy(typeof(Updater).Assembly.Location, Path.Combine(folder, "AutoUpdates.exe"));
+            // Started from another folder than its own, as the program starts it.
+            var start = new ProcessStartInfo("mono", string.Format("\"{0}\" {{PRODUCT}} \"{1}\"", Path.Combine(folder, "AutoUpdates.exe"), installer));
+            start.UseShellExecute = false;
+            start.RedirectStandardOutput = true;
+            start.RedirectStandardInput = true;
+            start.WorkingDirectory = root;
+            start.EnvironmentVariables["TMPDIR"] = temp;
+            try
+            {
+                string output;
+                using (var process = Process.Start(start))
+                {
+                    process.StandardInput.Close();
+                    output = process.StandardOutput.ReadToEnd();
+                    process.WaitForExit();
+                }
+
+                Assert.Contains("Copying files.Done!", output);
+                Assert.True(File.Exists(Path.Combine(temp, "AutoUpdates.exe")));
+                Assert.Contains("Updater is performing update..." + Environment.NewLine + "Exe path = " + installer + Environment.NewLine, output);
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
+        }
     }
 }

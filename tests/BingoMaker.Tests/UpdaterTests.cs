@@ -19,14 +19,19 @@ namespace BingoMaker.Tests
 
         public UpdaterTests()
         {
+            mUrl = FreeUrl();
+            mListener.Prefixes.Add(mUrl);
+            mListener.Start();
+            mListener.BeginGetContext(Serve, null);
+        }
+
+        private static string FreeUrl()
+        {
             var socket = new TcpListener(IPAddress.Loopback, 0);
             socket.Start();
             int port = ((IPEndPoint)socket.LocalEndpoint).Port;
             socket.Stop();
-            mUrl = string.Format("http://127.0.0.1:{0}/", port);
-            mListener.Prefixes.Add(mUrl);
-            mListener.Start();
-            mListener.BeginGetContext(Serve, null);
+            return string.Format("http://127.0.0.1:{0}/", port);
         }
 
         private void Serve(IAsyncResult pResult)
@@ -69,6 +74,16 @@ namespace BingoMaker.Tests
             int major, minor;
 
             Assert.Equal(pExpected, Updater.CheckIfUpdateIsRequired(pMajor, pMinor, mUrl + pFile, out major, out minor));
+        }
+
+        [Fact]
+        public void AFetchThatCannotConnectIsReportedAsAnError()
+        {
+            string actualUrl;
+            UrlCheckResults status;
+
+            Assert.Equal("#Error", Utils.GetPageContent(FreeUrl() + "lastversion.html", out actualUrl, out status, false));
+            Assert.Equal(UrlCheckResults.UnknownError, status);
         }
 
         [Fact]

@@ -136,6 +136,11 @@ namespace AutoUpdates.UI
                     mProgressForm.Dispose();
                     mProgressForm = null;
                 }
+
+                if(e.Result is Exception)
+                {
+                    MessageBox.Show(mForm, ((Exception)e.Result).Message, "Update", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
             }catch(Exception)
             {
 
@@ -157,13 +162,13 @@ namespace AutoUpdates.UI
 
                 if(bDone)
                 {
-                    var args = String.Format("{0} procid={1} {2}", productCode,processId, downloadPath);
+                    var args = String.Format("{0} procid={1} \"{2}\"", productCode,processId, downloadPath);
                     Process.Start(Updater.AutoUpdatesExePath, args);
                     Environment.Exit(0);
                 }
-            }catch(Exception)
+            }catch(Exception ex)
             {
-
+                e.Result = ex;
             }
         }
     }
