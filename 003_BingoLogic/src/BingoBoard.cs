@@ -59,9 +59,8 @@ namespace BingoLogic
         //     if there are thinks likes: windows, pc programming, office allocation, meeting allocation
         public int MinNumberOfItemsForBINGOStyle
         {
-            // Counts Rows twice and never Columns, so it assumes a square card. For 5 rows: 5*5 +
-            // 5*3 = 40 items.
-            get { return mProperties.Rows * mProperties.Rows + mProperties.Rows * 3; }
+            // Rows + 3 items for each column. For 5 x 5: 5*5 + 5*3 = 40 items.
+            get { return mProperties.Rows * mProperties.Columns + mProperties.Columns * 3; }
         }
 
         public int Rows

@@ -73,7 +73,7 @@ namespace BingoLogic
 
                     // The header band runs from column 0 to the left edge of the cell one past the
                     // last column, with a one pixel margin.
-                    pGraphics.FillRectangle(oHeaderBrushBG, oRect.X - 1f, oRect.Y - 1f, oRect2.Right - oRect.X - 1f, oRect.Height + 1f);
+                    pGraphics.FillRectangle(oHeaderBrushBG, oRect.X - 1f, oRect.Y - 1f, oRect2.Left - oRect.X - 1f, oRect.Height + 1f);
                 }
             }
             else
@@ -105,6 +105,7 @@ namespace BingoLogic
                     oMessageFormat.Alignment = StringAlignment.Center;
                     oMessageFormat.LineAlignment = StringAlignment.Center;
                     pGraphics.DrawString(oMessageText, oDrawFont, oMessageBrush, mClientRectangle, oMessageFormat);
+                    oDrawFont.Dispose();
                 }
             }
         }

@@ -84,11 +84,11 @@ namespace BingoLogic
                 }
                 var wS = wDividers.ToString().TrimEnd(new char[] { ',' });
                 wBingoProps.AppendFormat("BingoDividers={0}\r\n", wS);
-                wBingoProps.AppendFormat("PageHeader={0}\r\n", (wProp.PageHeader == null) ? "" : wProp.PageHeader);
-                wBingoProps.AppendFormat("PageHeaderFont={0}\r\n", GetFontText(wProp.PageHeaderFont));
-                wBingoProps.AppendFormat("PageHeaderForeColor={0}\r\n", GetColorText(wProp.PageHeaderForeColor));
-                wBingoProps.AppendFormat("PageNumberVisible={0}\r\n", wProp.PageNumberVisible.ToString());
             }
+            wBingoProps.AppendFormat("PageHeader={0}\r\n", (wProp.PageHeader == null) ? "" : wProp.PageHeader);
+            wBingoProps.AppendFormat("PageHeaderFont={0}\r\n", GetFontText(wProp.PageHeaderFont));
+            wBingoProps.AppendFormat("PageHeaderForeColor={0}\r\n", GetColorText(wProp.PageHeaderForeColor));
+            wBingoProps.AppendFormat("PageNumberVisible={0}\r\n", wProp.PageNumberVisible.ToString());
 
             var wBingoItems = new StringBuilder();
             {
@@ -171,23 +171,29 @@ namespace BingoLogic
                     wFilesToDelete[wIndex] = new FileInfo(wFile);
                     wIndex++;
                 }
-                wZipper.PackFile(wFiles.ToArray(), wPathZip);
-                foreach (var wFile in wFilesToDelete)
+                try
                 {
+                    wZipper.PackFile(wFiles.ToArray(), wPathZip);
+                }
+                finally
+                {
+                    foreach (var wFile in wFilesToDelete)
+                    {
+                        try
+                        {
+                            wFile.Delete();
+                        }
+                        catch (Exception)
+                        {
+                        }
+                    }
                     try
                     {
-                        wFile.Delete();
+                        wExportFolder.Delete(true);
                     }
                     catch (Exception)
                     {
                     }
-                }
-                try
-                {
-                    wExportFolder.Delete(true);
-                }
-                catch (Exception)
-                {
                 }
             }
         }
@@ -245,13 +251,13 @@ namespace BingoLogic
                         switch (wfi.Name)
                         {
                             case BackgroundImage_jpg:
-                                wProps.BackgroundImage = Image.FromFile(wfi.FullName);
+                                wProps.BackgroundImage = Image.FromStream(new MemoryStream(File.ReadAllBytes(wfi.FullName)));
                                 break;
                             case HeaderImage_jpg:
-                                wProps.HeaderImage = Image.FromFile(wfi.FullName);
+                                wProps.HeaderImage = Image.FromStream(new MemoryStream(File.ReadAllBytes(wfi.FullName)));
                                 break;
                             case MiddleImage_jpg:
-                                wProps.MiddleImage = Image.FromFile(wfi.FullName);
+                                wProps.MiddleImage = Image.FromStream(new MemoryStream(File.ReadAllBytes(wfi.FullName)));
                                 break;
                             case BingoItems_txt:
                                 wBingoFile.Items = ExtractItems(wfi.FullName);
@@ -264,10 +270,18 @@ namespace BingoLogic
                                 break;
                         }
                     }
+                    try
+                    {
+                        wExportFolder.Delete(true);
+                    }
+                    catch (Exception)
+                    {
+                    }
                 }
             }
             catch (Exception)
             {
+                wBingoFile = null;
             }
             return wBingoFile;
         }
@@ -361,7 +375,7 @@ namespace BingoLogic
                 {
                     wLine = "";
                 }
-                wIsZip = wLine.StartsWith("PK");
+                wIsZip = wLine != null && wLine.StartsWith("PK");
             }
             return wIsZip;
         }

@@ -51,7 +51,7 @@ namespace BingoLogic
                 // would remain after this one, the leftover items are added to this group so no
                 // short group is left at the end.
                 count = this.mAllItems.Length - index - this.mBINGODivider < this.mBINGODivider ? this.mBINGODivider + (this.mAllItems.Length - index - this.mBINGODivider) : this.mBINGODivider;
-                BingoUtil.Randomize(this.mAllItems, index * this.mBINGODivider, count);
+                BingoUtil.Randomize(this.mAllItems, index, count);
                 // After a merged final group, the step moves past the end of the array, which ends
                 // the loop.
                 index += this.mAllItems.Length - index - this.mBINGODivider < this.mBINGODivider ? this.mBINGODivider + (this.mAllItems.Length - index) : this.mBINGODivider;
@@ -111,7 +111,8 @@ namespace BingoLogic
                         // free.
                         isCenter = j > 0 && i == j && j * 2 == this.mRows - 1 && this.mRows % 2 != 0 && this.mListSize % 2 == 0;
 
-                        if (!isCenter)
+                        // An empty column adds nothing, so the card comes out short.
+                        if (!isCenter && column.Count > 0)
                         {
                             index = this.NextRandom(column);
                             item = column[index];

@@ -12,10 +12,9 @@ namespace BingoLogic
         #region Private
         private int mListSize;
         /// <summary>
-        /// Starts at 0, so the first MoveNext skips index 0 and one fewer card comes out until
-        /// Reset sets -1.
+        /// Starts at -1, as after Reset, so the first MoveNext gives card 0.
         /// </summary>
-        private int mCurrentIndex;
+        private int mCurrentIndex = -1;
         private int mMaxNoOfCards;
         #endregion
 

@@ -120,7 +120,7 @@ namespace BingoLogic
                 {
                     wNewCards.Clear();
                     wNewCards.Add(wEnum.Current);
-                    for (int wNewCardCount = 1; wEnum.MoveNext() && wNewCardCount < wLoopInc && wNewCards.Count + wCount < mNumberOfBoards; wNewCardCount++)
+                    for (int wNewCardCount = 1; wNewCardCount < wLoopInc && wNewCards.Count + wCount < mNumberOfBoards && wEnum.MoveNext(); wNewCardCount++)
                     {
                         wNewCards.Add(wEnum.Current);
                     }

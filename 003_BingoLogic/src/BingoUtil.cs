@@ -14,9 +14,9 @@ namespace BingoLogic
         public static ApplicationStatus AppRegistrationMode = ApplicationStatus.Trial;
         /// <summary>
         /// Use this random object when items are randomized.
-        /// <para>DateTime.Now.Millisecond -> new Random(int)</para>
+        /// <para>a new Guid's hash code -> new Random(int)</para>
         /// </summary>
-        public static Random Random = new Random(DateTime.Now.Millisecond);
+        public static Random Random = new Random(Guid.NewGuid().GetHashCode());
         #endregion
 
         #region Public methods
@@ -25,9 +25,8 @@ namespace BingoLogic
         /// </summary>
         public static void RecreateRandom()
         {
-            // Seeding from the millisecond gives only 1000 possible sequences, and two calls in
-            // the same millisecond repeat the same shuffle.
-            Random = new Random(DateTime.Now.Millisecond);
+            // Seeded from a new Guid, so two calls in the same millisecond differ.
+            Random = new Random(Guid.NewGuid().GetHashCode());
         }
 
         public static System.Configuration.ApplicationSettingsBase GetAppSettings()
@@ -668,11 +667,13 @@ namespace BingoLogic
             if (tmpSplit.Size > tmpNonSplit.Size)
             {
                 pText = tmpOrgFontTxt1;
+                if (tmpNonSplit != pOriginalFont) tmpNonSplit.Dispose();
                 return tmpSplit;
             }
             else
             {
                 pText = tmpOrgFontTxt2;
+                if (tmpSplit != pOriginalFont) tmpSplit.Dispose();
                 return tmpNonSplit;
             }            
         }
@@ -710,6 +711,7 @@ namespace BingoLogic
                             tmpSb.Append(tmpSplitList[i] + " ");
                         }
                         pText = tmpSb.ToString().Trim();
+                        if (resultSize != pOriginalFont) resultSize.Dispose();
                         resultSize = FitFontForTextInternal(pGraphics, ref pText, pRect, pOriginalFont);
                         if (resultSize.Size < pOriginalFont.Size)
                         {
@@ -724,6 +726,7 @@ namespace BingoLogic
                                     tmpSb.Append(tmpSplitList[i] + " ");
                                 }
                                 pText = tmpSb.ToString().Trim();
+                                if (resultSize != pOriginalFont) resultSize.Dispose();
                                 resultSize = FitFontForTextInternal(pGraphics, ref pText, pRect, pOriginalFont);
 
                             }
@@ -747,13 +750,15 @@ namespace BingoLogic
                 // The loop stops at 0.1 even if the text still does not fit.
                 while ((size > 0.1) && ((strSize.Width > (pRect.Width * 0.96)) || (strSize.Height > (pRect.Height * 0.96))))
                 {
-                    // Each step creates a new Font, and the intermediate fonts are not disposed.
+                    // Each step creates a new Font and disposes the one it replaces.
                     size = tmpFont.Size - 0.5f;
                     if (size < 0.1)
                     {
                         size = 0.1f;
                     }
+                    System.Drawing.Font tmpOldFont = tmpFont;
                     tmpFont = CopyFont(tmpFont, size);
+                    if (tmpOldFont != pOriginalFont) tmpOldFont.Dispose();
                     strSize = pGraphics.MeasureString(pText, tmpFont);
                 }
             }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using BingoLogic;
 using Xunit;
 
@@ -55,6 +56,39 @@ namespace BingoMaker.Tests
             Assert.Equal(22f, file.BingoProps.PageHeaderFont.Size);
             Assert.Equal(FontStyle.Italic, file.BingoProps.PageHeaderFont.Style);
             Assert.Equal(new Size(8, 6), file.BingoProps.MiddleImage.Size);
+        }
+
+        [Fact]
+        public void PageHeaderIsSavedWithoutDividers()
+        {
+            var props = new BingoProps();
+            props.PageHeader = "Club night";
+            props.PageHeaderFont = new Font("DejaVu Serif", 22, FontStyle.Italic, GraphicsUnit.Point);
+            props.PageHeaderForeColor = Color.FromArgb(255, 200, 0, 0);
+            props.PageNumberVisible = false;
+            var path = Path.Combine(mDir, "card.bng");
+
+            BingoFile.SaveFile(path, new BingoFile { BingoProps = props, Items = new List<string> { "one" } });
+            var opened = BingoFile.FromFile(path).BingoProps;
+
+            Assert.Equal("Club night", opened.PageHeader);
+            Assert.Equal(22f, opened.PageHeaderFont.Size);
+            Assert.Equal(props.PageHeaderForeColor.ToArgb(), opened.PageHeaderForeColor.ToArgb());
+            Assert.False(opened.PageNumberVisible);
+        }
+
+        [Fact]
+        public void EmptyOrCutFileGivesNoCard()
+        {
+            var empty = Path.Combine(mDir, "empty.bng");
+            File.WriteAllText(empty, "");
+            var cut = Path.Combine(mDir, "cut.bng");
+            BingoFile.SaveFile(cut, new BingoFile { BingoProps = new BingoProps(), Items = new List<string> { "one", "two" } });
+            var bytes = File.ReadAllBytes(cut);
+            File.WriteAllBytes(cut, bytes.Take(bytes.Length / 2).ToArray());
+
+            Assert.Null(BingoFile.FromFile(empty));
+            Assert.Null(BingoFile.FromFile(cut));
         }
 
         [Fact]

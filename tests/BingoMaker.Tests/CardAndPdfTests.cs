@@ -64,6 +64,29 @@ namespace BingoMaker.Tests
         }
 
         [Fact]
+        public void CardsWithAnItemOfTheirOwnTakeEveryCardOfAPass()
+        {
+            // 30 items make 7 cards of 24 a pass when each card keeps one item no other card has.
+            var board = CreateBoard(25, false);
+            var generator = new BingoItemsGenerator(24, true, false, true, 25, new int[0], false);
+
+            Assert.Equal(25, generator.GetBingoLists(board, Numbers.Take(30).ToList()).Count);
+        }
+
+        [Fact]
+        public void EmptyCardsEnumeratorGivesEveryCard()
+        {
+            var cards = new BingoItemsEnumeratorEmptyCards(24, 3);
+            int count = 0;
+            while (cards.MoveNext())
+            {
+                count++;
+            }
+
+            Assert.Equal(3, count);
+        }
+
+        [Fact]
         public void TooFewItemsGiveNoCards()
         {
             var board = CreateBoard(3, false);
@@ -86,6 +109,37 @@ namespace BingoMaker.Tests
                 new PdfGenerator().GeneratePdf(board, "No Item", path, 300, Numbers, ImageFormat.Jpeg, cards);
 
                 Assert.Equal(pPages, PdfPageCount(path));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void NineCardsAPageStayOnThePage()
+        {
+            var board = CreateBoard(9, false);
+            board.Properties.BoardsPerPage = 9;
+            board.Properties.PrintBingoListItems = false;
+            var cards = Generate(board, Numbers);
+            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pdf");
+            try
+            {
+                new PdfGenerator().GeneratePdf(board, "No Item", path, 300, Numbers, ImageFormat.Jpeg, cards);
+
+                using (var document = PdfSharp.Pdf.IO.PdfReader.Open(path, PdfSharp.Pdf.IO.PdfDocumentOpenMode.Import))
+                {
+                    var page = document.Pages[0];
+                    // Each card image is placed by "w 0 0 h x y cm", y counted from the bottom.
+                    var placements = PdfSharp.Pdf.Content.ContentReader.ReadContent(page).OfType<PdfSharp.Pdf.Content.Objects.COperator>()
+                        .Where(o => o.OpCode.Name == "cm")
+                        .Select(o => o.Operands.Select(n => n is PdfSharp.Pdf.Content.Objects.CReal ? ((PdfSharp.Pdf.Content.Objects.CReal)n).Value : ((PdfSharp.Pdf.Content.Objects.CInteger)n).Value).ToArray())
+                        .ToList();
+                    Assert.Equal(9, placements.Count);
+                    Assert.All(placements, m => Assert.InRange(m[4], 0, page.Width.Point - m[0]));
+                    Assert.All(placements, m => Assert.InRange(m[5], 0, page.Height.Point - m[3]));
+                }
             }
             finally
             {

@@ -65,7 +65,15 @@ namespace BingoLogic.BingoTemplates
                     var wCounter = 0;
                     foreach (var wFile in wFiles)
                     {
-                        wblist = BingoWordList.FromFile(wFile);
+                        // A file that cannot be read is skipped, and the rest still load.
+                        try
+                        {
+                            wblist = BingoWordList.FromFile(wFile);
+                        }
+                        catch (Exception)
+                        {
+                            continue;
+                        }
                         this.Add(wblist);
                         wCounter++;
                         if (mItemAdded != null)

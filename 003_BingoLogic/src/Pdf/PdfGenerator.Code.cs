@@ -280,7 +280,7 @@ public class PdfGenerator
                 case 9:
                     lHCellSpace = (int)(lRect.Height * .07);
                     lVCellSpace = (int)(lRect.Width * .05);
-                    lCellSize = (int)(lRect.Width * .4);
+                    lCellSize = (int)(lRect.Width * .3);
                     lHTopLeft = 10;
                     lVTopLeft = 30;
                     lHeight = 3;
@@ -463,26 +463,32 @@ public class PdfGenerator
             page.Add( pta );
             
             page.SaveToDocument();
+            footerFont.Dispose();
         }
  
-        if (! lCancel)
+        try
         {
-            document.SaveToFile(pFilePath);
-        }
-
-        // Deletion errors are ignored so that one locked file does not stop the others from being
-        // removed.
-        foreach (string lFile in lBingoFiles)
-        {
-            try
-            { 
-                if (File.Exists(lFile))
-                {
-                    File.Delete(lFile);
-                }
-            }
-            catch (Exception)
+            if (! lCancel)
             {
+                document.SaveToFile(pFilePath);
+            }
+        }
+        finally
+        {
+            // Deletion errors are ignored so that one locked file does not stop the others from being
+            // removed.
+            foreach (string lFile in lBingoFiles)
+            {
+                try
+                { 
+                    if (File.Exists(lFile))
+                    {
+                        File.Delete(lFile);
+                    }
+                }
+                catch (Exception)
+                {
+                }
             }
         }
 
