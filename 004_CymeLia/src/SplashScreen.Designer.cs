@@ -21,6 +21,8 @@ namespace CymeLia
 
         static SplashScreen ms_frmSplash = null;
         static Thread ms_oThread = null;
+        // Set by CloseForm, so a close asked for before the splash thread has made its form still fades it out.
+        static volatile bool ms_bCloseRequested = false;
 
         double m_dblOpacityIncrement = 0.05;
         double m_dblOpacityDecrement = 0.1;
@@ -50,6 +52,7 @@ namespace CymeLia
             {
                 return;
             }
+            ms_bCloseRequested = false;
             ms_oThread = new Thread(new ThreadStart(SplashScreen.ShowForm));
             ms_oThread.IsBackground = true;
             ms_oThread.TrySetApartmentState(ApartmentState.STA);
@@ -69,6 +72,7 @@ namespace CymeLia
         // A static method to close the SplashScreen
         static public void CloseForm()
         {
+            ms_bCloseRequested = true;
 
             if (ms_frmSplash != null)
             {
@@ -82,6 +86,10 @@ namespace CymeLia
 
         private void timer1_Tick(object sender, EventArgs e)
         {
+            if (ms_bCloseRequested && m_dblOpacityIncrement > 0)
+            {
+                m_dblOpacityIncrement = -m_dblOpacityDecrement;
+            }
             if (m_dblOpacityIncrement > 0)
             {
                 if (this.Opacity < 1)

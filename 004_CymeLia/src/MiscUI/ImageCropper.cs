@@ -255,8 +255,8 @@ namespace CymeLia.MiscUI
             {
                 int w, h, x, y;
 
-                //rect w to h
-                if (this.mImage.Height < this.mImage.Width)
+                //image wider than the control, in proportion: fit the width
+                if (this.mImage.Height * this.ClientRectangle.Width < this.mImage.Width * this.ClientRectangle.Height)
                 {
                     w = this.ClientRectangle.Width;
                     h = (int)(this.mImage.Height * ((float)this.ClientRectangle.Width / (float)this.mImage.Width));
