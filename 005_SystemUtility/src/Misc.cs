@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Threading;
 using Logger;
@@ -496,6 +497,10 @@ namespace SystemUtility
                             lDir = Path.Combine(pOutPath, lDir);
                             Directory.CreateDirectory(lDir);
                         }
+                        if (lEntry.IsDirectory)
+                        {
+                            continue;
+                        }
 
                         using (FileStream lOutFile = File.OpenWrite(lOut))
                         {
@@ -948,18 +953,28 @@ namespace SystemUtility
 
             foreach (FileInfo lFileInf in lExeFiles)
             {
-                Assembly lAsm = Assembly.ReflectionOnlyLoadFrom(lFileInf.FullName);
+                Assembly lAsm;
+                try
+                {
+                    lAsm = Assembly.ReflectionOnlyLoadFrom(lFileInf.FullName);
+                }
+                catch (BadImageFormatException)
+                {
+                    // not a .NET assembly
+                    continue;
+                }
 
-                object[] query = lAsm.GetCustomAttributes(typeof(AssemblyTitleAttribute), true);
+                // A reflection-only assembly gives its attributes only as CustomAttributeData.
+                object[] query = CustomAttributeData.GetCustomAttributes(lAsm).Where(a => a.AttributeType.FullName == typeof(AssemblyTitleAttribute).FullName).Select(a => a.ConstructorArguments[0].Value).ToArray();
 
                 if (query != null)
                 {
                     if ((query.Length != 0))
                     {
-                        AssemblyTitleAttribute atAttr = query[0] as AssemblyTitleAttribute;
-                        if (atAttr != null)
+                        string atTitle = query[0] as string;
+                        if (atTitle != null)
                         {
-                            if (atAttr.Title == pAsmTitle)
+                            if (atTitle == pAsmTitle)
                             {
                                 lRet.Add(lAsm);
                             }

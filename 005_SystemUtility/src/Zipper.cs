@@ -105,8 +105,9 @@ namespace SystemUtility
                     
 
                     // The parent of the folder; used as the base when the folder name itself
-                    // should appear in entry paths.
-                    string lDir = Path.GetDirectoryName (pDirToZip);
+                    // should appear in entry paths. A root has no parent and is its own base.
+                    string lDirToZip = pDirToZip.TrimEnd (Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
+                    string lDir = lDirToZip.Length > 0 ? Path.GetDirectoryName (lDirToZip) : null;
 
                     this.LogInfo (string.Format ("Pack : Packing files..."));
 
@@ -115,7 +116,7 @@ namespace SystemUtility
                     // without it, "x.txt".
                     if (pZipDirAsWell)
                       {
-                        lBaseDir = lDir;
+                        lBaseDir = lDir ?? pDirToZip;
                       }
                     else
                       {
@@ -180,6 +181,7 @@ namespace SystemUtility
             {
               string lMessage = string.Format ("File pack error");
               this.LogError ("PackFile", lMessage, pErr);
+              throw;
             }
           }
 
@@ -319,9 +321,10 @@ namespace SystemUtility
 
                 if (pRelative)
                   {
-                    // The +1 drops the separator after the base path; this assumes pFile starts
-                    // with pBaseDir, which holds for paths from Directory.GetFiles under it.
-                    lFileRelPath = pFile.Substring (pBaseDir.Length + 1);
+                    // The separator after the base path is dropped, whether or not the base ends
+                    // with one; this assumes pFile starts with pBaseDir, which holds for paths
+                    // from Directory.GetFiles under it.
+                    lFileRelPath = pFile.Substring (pBaseDir.Length).TrimStart (Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
                   }
                 else
                   {

@@ -18,6 +18,44 @@ namespace BingoMaker.Tests
         }
 
         [Fact]
+        public void ExtractWritesFilesUnderTheirFolderEntries()
+        {
+            var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+            var zip = Path.Combine(dir, "pack.bnz");
+            var output = Directory.CreateDirectory(Path.Combine(dir, "out")).FullName;
+            try
+            {
+                using (var stream = new ZipOutputStream(File.Create(zip)))
+                {
+                    stream.PutNextEntry(new ZipEntry("lists/"));
+                    stream.PutNextEntry(new ZipEntry("lists/Planets.txt"));
+                    stream.Write(new byte[] { 77 }, 0, 1);
+                }
+
+                Assert.Equal(new[] { Path.Combine(output, "lists", "Planets.txt") }, Misc.Extract(zip, output));
+                Assert.Equal("M", File.ReadAllText(Path.Combine(output, "lists", "Planets.txt")));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void PackingAMissingFileFails()
+        {
+            var zip = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".zip");
+            try
+            {
+                Assert.Throws<FileNotFoundException>(() => Misc.PackFiles(new[] { zip + ".missing" }, zip));
+            }
+            finally
+            {
+                File.Delete(zip);
+            }
+        }
+
+        [Fact]
         public void ExtractRefusesEntryOutsideOutputFolder()
         {
             var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;

@@ -104,10 +104,12 @@ namespace SystemUtility.Ini
             string lName;
             string lData;
             int lLineCount=0;
+            int lFileLineNo=0;
             string lMessage;
 
             foreach (string llData in pIniLines)
               {
+                lFileLineNo++;
                 string lLineData = llData.Trim ();
                 // valid
                 if (!(lLineData.Trim () == string.Empty))
@@ -117,8 +119,7 @@ namespace SystemUtility.Ini
                     // Check to see if it is a section.
                     if (!lLineData.EndsWith ("]"))
                       {
-                        // The message says "[" though the missing token is "]".
-                        lMessage= string.Format ("Line No. {0} in ini file {1} seems to be a section header but does not end with \"[\".", lLineCount.ToString(), pName);
+                        lMessage= string.Format ("Line No. {0} in ini file {1} seems to be a section header but does not end with \"]\".", lFileLineNo.ToString(), pName);
                         throw new IniException (lMessage);
                       }
                     // set properties
@@ -131,7 +132,7 @@ namespace SystemUtility.Ini
                     lTokens = lLineData.Split (pIniTokenSeperators, 2);
                     if (lTokens.Length != 2)
                       {
-                        lMessage = string.Format ("Line No. {0} in ini file {1} seems to be a data line but there is no = token.", lLineCount.ToString (), pName);
+                        lMessage = string.Format ("Line No. {0} in ini file {1} seems to be a data line but there is no = token.", lFileLineNo.ToString (), pName);
                         throw new IniException (lMessage);
                       }
                     // set properties
@@ -304,9 +305,8 @@ namespace SystemUtility.Ini
                 lMstream.Flush ();
                 // use librarys encoding to extrac strings from the memory stream
                 byte[] lDataS = lMstream.GetBuffer ();
-                // The writer emits UTF-8, which may include a byte order mark, while this decodes
-                // as ASCII, so non-ASCII characters come back as '?'.
-                lRetVal = Encoding.ASCII.GetString (lDataS, 0, (int)lMstream.Position);  
+                // The writer emits UTF-8 without a byte order mark, so it is decoded as UTF-8.
+                lRetVal = Encoding.UTF8.GetString (lDataS, 0, (int)lMstream.Position);  
               }
 
             return lRetVal;
