@@ -8,6 +8,26 @@ namespace BingoMaker.Tests
 {
     public class AutoUpdatesTests
     {
+        /// <summary>
+        /// Runs the updater with Mono in pWorkingDirectory, pTemp as its temp folder and no input; returns what it printed.
+        /// </summary>
+        private static string RunUpdater(string pArguments, string pWorkingDirectory, string pTemp)
+        {
+            var start = new ProcessStartInfo("mono", pArguments);
+            start.UseShellExecute = false;
+            start.RedirectStandardOutput = true;
+            start.RedirectStandardInput = true;
+            start.WorkingDirectory = pWorkingDirectory;
+            start.EnvironmentVariables["TMPDIR"] = pTemp;
+            using (var process = Process.Start(start))
+            {
+                process.StandardInput.Close();
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                return output;
+            }
+        }
+
         [Fact]
         public void UpdaterInTheTempFolderPerformsTheUpdate()
         {
@@ -21,21 +41,9 @@ namespace BingoMaker.Tests
                 ended.WaitForExit();
                 endedProcess = ended.Id;
             }
-            var start = new ProcessStartInfo("mono", string.Format("\"{0}\" {{PRODUCT}} procid={1} /bin/true", updater, endedProcess));
-            start.UseShellExecute = false;
-            start.RedirectStandardOutput = true;
-            start.RedirectStandardInput = true;
-            start.WorkingDirectory = temp;
-            start.EnvironmentVariables["TMPDIR"] = temp;
             try
             {
-                string output;
-                using (var process = Process.Start(start))
-                {
-                    process.StandardInput.Close();
-                    output = process.StandardOutput.ReadToEnd();
-                    process.WaitForExit();
-                }
+                string output = RunUpdater(string.Format("\"{0}\" {{PRODUCT}} procid={1} /bin/true", updater, endedProcess), temp, temp);
 
                 Assert.Contains("Updater is performing update...", output);
                 Assert.Contains("Exe path = /bin/true", output);
@@ -55,22 +63,10 @@ namespace BingoMaker.Tests
             var temp = Directory.CreateDirectory(Path.Combine(root, "temp")).FullName;
             var installer = Path.Combine(root, "my  setup", "setup.exe");
             File.Copy(typeof(Updater).Assembly.Location, Path.Combine(folder, "AutoUpdates.exe"));
-            // Started from another folder than its own, as the program starts it.
-            var start = new ProcessStartInfo("mono", string.Format("\"{0}\" {{PRODUCT}} \"{1}\"", Path.Combine(folder, "AutoUpdates.exe"), installer));
-            start.UseShellExecute = false;
-            start.RedirectStandardOutput = true;
-            start.RedirectStandardInput = true;
-            start.WorkingDirectory = root;
-            start.EnvironmentVariables["TMPDIR"] = temp;
             try
             {
-                string output;
-                using (var process = Process.Start(start))
-                {
-                    process.StandardInput.Close();
-                    output = process.StandardOutput.ReadToEnd();
-                    process.WaitForExit();
-                }
+                // Started from another folder than its own, as the program starts it.
+                string output = RunUpdater(string.Format("\"{0}\" {{PRODUCT}} \"{1}\"", Path.Combine(folder, "AutoUpdates.exe"), installer), root, temp);
 
                 Assert.Contains("Copying files.Done!", output);
                 Assert.True(File.Exists(Path.Combine(temp, "AutoUpdates.exe")));
