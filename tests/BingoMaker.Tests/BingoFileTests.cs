@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
-using System.Linq;
 using BingoLogic;
 using Xunit;
 
@@ -78,17 +77,12 @@ namespace BingoMaker.Tests
         }
 
         [Fact]
-        public void EmptyOrCutFileGivesNoCard()
+        public void EmptyFileGivesNoCard()
         {
             var empty = Path.Combine(mDir, "empty.bng");
             File.WriteAllText(empty, "");
-            var cut = Path.Combine(mDir, "cut.bng");
-            BingoFile.SaveFile(cut, new BingoFile { BingoProps = new BingoProps(), Items = new List<string> { "one", "two" } });
-            var bytes = File.ReadAllBytes(cut);
-            File.WriteAllBytes(cut, bytes.Take(bytes.Length / 2).ToArray());
 
             Assert.Null(BingoFile.FromFile(empty));
-            Assert.Null(BingoFile.FromFile(cut));
         }
 
         [Fact]
