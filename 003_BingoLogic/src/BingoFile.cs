@@ -251,13 +251,13 @@ namespace BingoLogic
                         switch (wfi.Name)
                         {
                             case BackgroundImage_jpg:
-                                wProps.BackgroundImage = Image.FromStream(new MemoryStream(File.ReadAllBytes(wfi.FullName)));
+                                wProps.BackgroundImage = ExtractImage(wfi.FullName);
                                 break;
                             case HeaderImage_jpg:
-                                wProps.HeaderImage = Image.FromStream(new MemoryStream(File.ReadAllBytes(wfi.FullName)));
+                                wProps.HeaderImage = ExtractImage(wfi.FullName);
                                 break;
                             case MiddleImage_jpg:
-                                wProps.MiddleImage = Image.FromStream(new MemoryStream(File.ReadAllBytes(wfi.FullName)));
+                                wProps.MiddleImage = ExtractImage(wfi.FullName);
                                 break;
                             case BingoItems_txt:
                                 wBingoFile.Items = ExtractItems(wfi.FullName);
@@ -312,6 +312,14 @@ namespace BingoLogic
         private static List<String> ExtractItems(string pPath)
         {
             return new List<String>(File.ReadAllLines(pPath));
+        }
+
+        /// <summary>
+        /// Reads the image into memory, so the extracted file is not held open and can be deleted.
+        /// </summary>
+        private static Image ExtractImage(string pPath)
+        {
+            return Image.FromStream(new MemoryStream(File.ReadAllBytes(pPath)));
         }
 
         #endregion
