@@ -47,49 +47,48 @@ namespace SystemUtility
         /// </summary>
         public static string GetBuyURL(string publisher, string appName, string appVer)
         {
-            string message;
             // Built with a leading backslash so it can be appended directly to a hive name.
-            string str2 = @"\SOFTWARE\Digital River\SoftwarePassport\" + publisher + @"\" + appName + @"\" + appVer;
-            message = string.Empty;
+            string keyPath = @"\SOFTWARE\Digital River\SoftwarePassport\" + publisher + @"\" + appName + @"\" + appVer;
+            string url = string.Empty;
             try
             {
                 // Registry.GetValue returns null when the key is missing and the default (empty)
                 // when only the value is missing; both end up as empty here.
-                object obj2 = Registry.GetValue("HKEY_LOCAL_MACHINE" + str2, "BuyURL", string.Empty);
-                if (obj2 != null)
+                object machineValue = Registry.GetValue("HKEY_LOCAL_MACHINE" + keyPath, "BuyURL", string.Empty);
+                if (machineValue != null)
                 {
                     // A non-string value (for example DWORD) becomes null through "as", which the
                     // empty check below treats like a missing link.
-                    message = obj2 as string;
+                    url = machineValue as string;
                 }
             }
             catch (Exception exception)
             {
-                message = string.Empty;
+                url = string.Empty;
                 Logger.AppLogger.Instance.LogError("RegNow", "Get url from HKEY_LOCAL_MACHINE", exception);
             }
             try
             {
-                if (string.IsNullOrEmpty(message))
+                if (string.IsNullOrEmpty(url))
                 {
-                    object obj3 = Registry.GetValue("HKEY_CURRENT_USER" + str2, "BuyURL", string.Empty);
-                    if (obj3 != null)
+                    object userValue = Registry.GetValue("HKEY_CURRENT_USER" + keyPath, "BuyURL", string.Empty);
+                    if (userValue != null)
                     {
-                        message = obj3 as string;
+                        url = userValue as string;
                     }
                 }
             }
-            catch (Exception exception2)
+            catch (Exception exception)
             {
-                message = string.Empty;
-                Logger.AppLogger.Instance.LogError("RegNow", "Get url from HKEY_CURRENT_USER", exception2);
+                url = string.Empty;
+                Logger.AppLogger.Instance.LogError("RegNow", "Get url from HKEY_CURRENT_USER", exception);
             }
             // Reached when both hives gave nothing usable.
-            if (string.IsNullOrEmpty(message))
+            if (string.IsNullOrEmpty(url))
             {
-                message = DefaultRegNowProductUrl;
+                url = DefaultRegNowProductUrl;
             }
-            return message;
+            return url;
         }
     }
 }
