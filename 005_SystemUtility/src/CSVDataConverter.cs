@@ -25,15 +25,15 @@ namespace SystemUtility
 
         public static double[] GetDoubles(string pData)
         {
-            string[] strArray = SplitData(pData);
-            double[] numArray = new double[strArray.Length];
+            string[] parts = SplitData(pData);
+            double[] values = new double[parts.Length];
             int index = 0;
-            foreach (string str in strArray)
+            foreach (string part in parts)
             {
-                numArray[index] = double.Parse(str, NumberStyles.Any, Misc.EnUk.NumberFormat);
+                values[index] = double.Parse(part, NumberStyles.Any, Misc.EnUk.NumberFormat);
                 index++;
             }
-            return numArray;
+            return values;
         }
 
         /// <summary>
@@ -117,49 +117,48 @@ namespace SystemUtility
 
         public static float[] GetFloats(string pData)
         {
-            string[] strArray = SplitData(pData);
-            float[] numArray = new float[strArray.Length];
+            string[] parts = SplitData(pData);
+            float[] values = new float[parts.Length];
             int index = 0;
-            foreach (string str in strArray)
+            foreach (string part in parts)
             {
-                numArray[index] = float.Parse(str, NumberStyles.Any, Misc.EnUk.NumberFormat);
+                values[index] = float.Parse(part, NumberStyles.Any, Misc.EnUk.NumberFormat);
                 index++;
             }
-            return numArray;
+            return values;
         }
 
         public static int[] GetInts(string pData)
         {
-            string[] strArray = SplitData(pData);
-            int[] numArray = new int[strArray.Length];
+            string[] parts = SplitData(pData);
+            int[] values = new int[parts.Length];
             int index = 0;
-            foreach (string str in strArray)
+            foreach (string part in parts)
             {
-                numArray[index] = int.Parse(str, NumberStyles.Any, Misc.EnUk.NumberFormat);
+                values[index] = int.Parse(part, NumberStyles.Any, Misc.EnUk.NumberFormat);
                 index++;
             }
-            return numArray;
+            return values;
         }
 
         public static byte[] GetBytes(string pData)
         {
             // Each field must be 0 to 255 or byte.Parse throws; a single bad field fails the whole
             // call.
-            string[] strArray = SplitData(pData);
-            byte[] numArray = new byte[strArray.Length];
+            string[] parts = SplitData(pData);
+            byte[] values = new byte[parts.Length];
             int index = 0;
-            foreach (string str in strArray)
+            foreach (string part in parts)
             {
-                numArray[index] = byte.Parse(str, NumberStyles.Any, Misc.EnUk.NumberFormat);
+                values[index] = byte.Parse(part, NumberStyles.Any, Misc.EnUk.NumberFormat);
                 index++;
             }
-            return numArray;
+            return values;
         }
 
         public static string[] GetStrings(string pData)
         {
-            string[] strArray = SplitData(pData);
-            return strArray;
+            return SplitData(pData);
         }
 
         /// <summary>
@@ -172,41 +171,41 @@ namespace SystemUtility
 
         public static short[] GetShorts(string pData)
         {
-            string[] strArray = SplitData(pData);
-            short[] numArray = new short[strArray.Length];
+            string[] parts = SplitData(pData);
+            short[] values = new short[parts.Length];
             int index = 0;
-            foreach (string str in strArray)
+            foreach (string part in parts)
             {
-                numArray[index] = short.Parse(str, NumberStyles.Any, Misc.EnUk.NumberFormat);
+                values[index] = short.Parse(part, NumberStyles.Any, Misc.EnUk.NumberFormat);
                 index++;
             }
-            return numArray;
+            return values;
         }
 
         public static ushort[] GetUShorts(string pData)
         {
-            string[] strArray = SplitData(pData);
-            ushort[] numArray = new ushort[strArray.Length];
+            string[] parts = SplitData(pData);
+            ushort[] values = new ushort[parts.Length];
             int index = 0;
-            foreach (string str in strArray)
+            foreach (string part in parts)
             {
-                numArray[index] = ushort.Parse(str, NumberStyles.Any, Misc.EnUk.NumberFormat);
+                values[index] = ushort.Parse(part, NumberStyles.Any, Misc.EnUk.NumberFormat);
                 index++;
             }
-            return numArray;
+            return values;
         }
 
         public static uint[] GetUInts(string pData)
         {
-            string[] strArray = SplitData(pData);
-            uint[] numArray = new uint[strArray.Length];
+            string[] parts = SplitData(pData);
+            uint[] values = new uint[parts.Length];
             int index = 0;
-            foreach (string str in strArray)
+            foreach (string part in parts)
             {
-                numArray[index] = uint.Parse(str, NumberStyles.Any, Misc.EnUk.NumberFormat);
+                values[index] = uint.Parse(part, NumberStyles.Any, Misc.EnUk.NumberFormat);
                 index++;
             }
-            return numArray;
+            return values;
         }
 
         /// <summary>

@@ -25,7 +25,7 @@ namespace SystemUtility
         public override string ToString()
         {
             // Fixed culture keeps the text the same whatever the machine's regional settings.
-            return string.Format(Misc.EnUk, "X={0}, Y={1}", new object[] { this.X, this.Y });
+            return string.Format(Misc.EnUk, "X={0}, Y={1}", this.X, this.Y);
         }
 
         public T X

@@ -18,7 +18,7 @@ namespace SystemUtility
 
         public override string ToString()
         {
-            return string.Format(Misc.EnUk, "{0}", new object[] { base.X });
+            return string.Format(Misc.EnUk, "{0}", base.X);
         }
     }
 }

@@ -77,7 +77,7 @@ namespace SystemUtility.Ini
 
         public override string ToString()
         {
-            return string.Format(Misc.EnUk, "IniLine {0} Ordinal={1}, Name = {2}, Data={3}", new object[] { IsSection ? "(Section)" : string.Empty, Ordinal, Name, IsSection ? string.Empty : Data });
+            return string.Format(Misc.EnUk, "IniLine {0} Ordinal={1}, Name = {2}, Data={3}", IsSection ? "(Section)" : string.Empty, Ordinal, Name, IsSection ? string.Empty : Data);
         }
 
         public bool HasData
@@ -94,7 +94,7 @@ namespace SystemUtility.Ini
             {
                 // True when data has no CR or LF and the name has no whitespace; an empty name or
                 // data counts as legal. "a\r\nb" splits into three parts, so it fails.
-                return ((!HasData || (Data.Split(new char[] { '\n', '\r' }).Length == 1)) && (!HasName || (Name.Split(new char[0]).Length == 1)));
+                return ((!HasData || (Data.Split(new char[] { '\n', '\r' }).Length == 1)) && (!HasName || (Name.Split().Length == 1)));
             }
         }
 
