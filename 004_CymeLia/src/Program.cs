@@ -200,95 +200,95 @@ namespace CymeLia
                     MessageBox.Show("To set a property both property name and property value are required.", "Not Enough Args");
                     return;
                 }
-                string pn = pArgs[1];
+                string propName = pArgs[1];
                 StringBuilder sb = new StringBuilder();
                 for (int i = 2; i < pArgs.Length; ++i)
                 {
                     sb.AppendFormat("{0} ", pArgs[i]);
                 }
-                string pv = sb.ToString().Trim();
+                string propValue = sb.ToString().Trim();
 
-                object to;
-                PropertyInfo uo;
+                object settings;
+                PropertyInfo propInfo;
 
                 // Looks up the property through AppUtil. The /setprop switch below uses BingoUtil
                 // instead, so the two switches edit different settings sets.
-                if (AppUtil.TryGetSettingsPropertyByName(pn, out uo, out to))
+                if (AppUtil.TryGetSettingsPropertyByName(propName, out propInfo, out settings))
                 {
                     try
                     {
                         object propObj;
                         // Numbers and dates are parsed with SystemUtility.Misc.EnUk, not the app
                         // culture. bool.Parse accepts "true" or "false" in any case.
-                        if (uo.PropertyType == typeof(bool))
+                        if (propInfo.PropertyType == typeof(bool))
                         {
-                            propObj = bool.Parse(pv);
+                            propObj = bool.Parse(propValue);
                         }
-                        else if (uo.PropertyType == typeof(string))
+                        else if (propInfo.PropertyType == typeof(string))
                         {
-                            propObj = pv;
+                            propObj = propValue;
                         }
-                        else if (uo.PropertyType == typeof(byte))
+                        else if (propInfo.PropertyType == typeof(byte))
                         {
-                            propObj = byte.Parse(pv, SystemUtility.Misc.EnUk);
+                            propObj = byte.Parse(propValue, SystemUtility.Misc.EnUk);
                         }
-                        else if (uo.PropertyType == typeof(short))
+                        else if (propInfo.PropertyType == typeof(short))
                         {
-                            propObj = short.Parse(pv, SystemUtility.Misc.EnUk);
+                            propObj = short.Parse(propValue, SystemUtility.Misc.EnUk);
                         }
-                        else if (uo.PropertyType == typeof(ushort))
+                        else if (propInfo.PropertyType == typeof(ushort))
                         {
-                            propObj = ushort.Parse(pv, SystemUtility.Misc.EnUk);
+                            propObj = ushort.Parse(propValue, SystemUtility.Misc.EnUk);
                         }
-                        else if (uo.PropertyType == typeof(int))
+                        else if (propInfo.PropertyType == typeof(int))
                         {
-                            propObj = int.Parse(pv, SystemUtility.Misc.EnUk);
+                            propObj = int.Parse(propValue, SystemUtility.Misc.EnUk);
                         }
-                        else if (uo.PropertyType == typeof(uint))
+                        else if (propInfo.PropertyType == typeof(uint))
                         {
-                            propObj = uint.Parse(pv, SystemUtility.Misc.EnUk);
+                            propObj = uint.Parse(propValue, SystemUtility.Misc.EnUk);
                         }
-                        else if (uo.PropertyType == typeof(long))
+                        else if (propInfo.PropertyType == typeof(long))
                         {
-                            propObj = long.Parse(pv, SystemUtility.Misc.EnUk);
+                            propObj = long.Parse(propValue, SystemUtility.Misc.EnUk);
                         }
-                        else if (uo.PropertyType == typeof(ulong))
+                        else if (propInfo.PropertyType == typeof(ulong))
                         {
-                            propObj = ulong.Parse(pv, SystemUtility.Misc.EnUk);
+                            propObj = ulong.Parse(propValue, SystemUtility.Misc.EnUk);
                         }
-                        else if (uo.PropertyType == typeof(float))
+                        else if (propInfo.PropertyType == typeof(float))
                         {
-                            propObj = float.Parse(pv, SystemUtility.Misc.EnUk);
+                            propObj = float.Parse(propValue, SystemUtility.Misc.EnUk);
                         }
-                        else if (uo.PropertyType == typeof(double))
+                        else if (propInfo.PropertyType == typeof(double))
                         {
-                            propObj = double.Parse(pv, SystemUtility.Misc.EnUk);
+                            propObj = double.Parse(propValue, SystemUtility.Misc.EnUk);
                         }
-                        else if (uo.PropertyType == typeof(DateTime))
+                        else if (propInfo.PropertyType == typeof(DateTime))
                         {
-                            propObj = DateTime.Parse(pv, SystemUtility.Misc.EnUk);
+                            propObj = DateTime.Parse(propValue, SystemUtility.Misc.EnUk);
                         }
                         else
                         {
                             // Any other property type ends the process without changing the
                             // setting.
                             Environment.Exit(426144);
-                            propObj = pv;
+                            propObj = propValue;
                         }
                         // A parse or setter exception goes to the catch below, so nothing is set
                         // or saved.
-                        uo.SetValue(to, propObj, new object[] { });
-                        string tins = string.Format("The property {0} was set to {1}", pn, pv);
-                        AppLogger.Instance.LogInfo("SetPropUI", tins);
+                        propInfo.SetValue(settings, propObj);
+                        string info = string.Format("The property {0} was set to {1}", propName, propValue);
+                        AppLogger.Instance.LogInfo("SetPropUI", info);
 
                         // Saving happens only after a successful set.
                         AppUtil.SaveDefaultSetttings();
                     }
                     catch (Exception ex)
                     {
-                        string terr = string.Format("The property {0} has an invalid value:{1}", pn, pv);
+                        string emsg = string.Format("The property {0} has an invalid value:{1}", propName, propValue);
                         AppLogger.Instance.LogError("SetPropertyUI", "Property invoke failed", ex);
-                        MessageBox.Show(terr, "Invalid Value");
+                        MessageBox.Show(emsg, "Invalid Value");
                     }
                 }
                 else
@@ -305,89 +305,89 @@ namespace CymeLia
                     MessageBox.Show("To set a property both property name and property value are required.", "Not Enough Args");
                     return;
                 }
-                string pn = pArgs[1];
+                string propName = pArgs[1];
                 StringBuilder sb = new StringBuilder();
                 for (int i = 2; i < pArgs.Length; ++i)
                 {
                     sb.AppendFormat("{0} ", pArgs[i]);
                 }
-                string pv = sb.ToString().Trim();
+                string propValue = sb.ToString().Trim();
 
-                object to;
-                PropertyInfo uo;
+                object settings;
+                PropertyInfo propInfo;
 
                 // Settings are looked up through BingoUtil here.
-                if (BingoUtil.TryGetSettingsPropertyByName(pn, out uo, out to))
+                if (BingoUtil.TryGetSettingsPropertyByName(propName, out propInfo, out settings))
                 {
                     try
                     {
                         object propObj;
-                        if (uo.PropertyType == typeof(bool))
+                        if (propInfo.PropertyType == typeof(bool))
                         {
-                            propObj = bool.Parse(pv);
+                            propObj = bool.Parse(propValue);
                         }
-                        else if (uo.PropertyType == typeof(string))
+                        else if (propInfo.PropertyType == typeof(string))
                         {
-                            propObj = pv;
+                            propObj = propValue;
                         }
-                        else if (uo.PropertyType == typeof(byte))
+                        else if (propInfo.PropertyType == typeof(byte))
                         {
-                            propObj = byte.Parse(pv, SystemUtility.Misc.EnUk);
+                            propObj = byte.Parse(propValue, SystemUtility.Misc.EnUk);
                         }
-                        else if (uo.PropertyType == typeof(short))
+                        else if (propInfo.PropertyType == typeof(short))
                         {
-                            propObj = short.Parse(pv, SystemUtility.Misc.EnUk);
+                            propObj = short.Parse(propValue, SystemUtility.Misc.EnUk);
                         }
-                        else if (uo.PropertyType == typeof(ushort))
+                        else if (propInfo.PropertyType == typeof(ushort))
                         {
-                            propObj = ushort.Parse(pv, SystemUtility.Misc.EnUk);
+                            propObj = ushort.Parse(propValue, SystemUtility.Misc.EnUk);
                         }
-                        else if (uo.PropertyType == typeof(int))
+                        else if (propInfo.PropertyType == typeof(int))
                         {
-                            propObj = int.Parse(pv, SystemUtility.Misc.EnUk);
+                            propObj = int.Parse(propValue, SystemUtility.Misc.EnUk);
                         }
-                        else if (uo.PropertyType == typeof(uint))
+                        else if (propInfo.PropertyType == typeof(uint))
                         {
-                            propObj = uint.Parse(pv, SystemUtility.Misc.EnUk);
+                            propObj = uint.Parse(propValue, SystemUtility.Misc.EnUk);
                         }
-                        else if (uo.PropertyType == typeof(long))
+                        else if (propInfo.PropertyType == typeof(long))
                         {
-                            propObj = long.Parse(pv, SystemUtility.Misc.EnUk);
+                            propObj = long.Parse(propValue, SystemUtility.Misc.EnUk);
                         }
-                        else if (uo.PropertyType == typeof(ulong))
+                        else if (propInfo.PropertyType == typeof(ulong))
                         {
-                            propObj = ulong.Parse(pv, SystemUtility.Misc.EnUk);
+                            propObj = ulong.Parse(propValue, SystemUtility.Misc.EnUk);
                         }
-                        else if (uo.PropertyType == typeof(float))
+                        else if (propInfo.PropertyType == typeof(float))
                         {
-                            propObj = float.Parse(pv, SystemUtility.Misc.EnUk);
+                            propObj = float.Parse(propValue, SystemUtility.Misc.EnUk);
                         }
-                        else if (uo.PropertyType == typeof(double))
+                        else if (propInfo.PropertyType == typeof(double))
                         {
-                            propObj = double.Parse(pv, SystemUtility.Misc.EnUk);
+                            propObj = double.Parse(propValue, SystemUtility.Misc.EnUk);
                         }
-                        else if (uo.PropertyType == typeof(DateTime))
+                        else if (propInfo.PropertyType == typeof(DateTime))
                         {
-                            propObj = DateTime.Parse(pv, SystemUtility.Misc.EnUk);
+                            propObj = DateTime.Parse(propValue, SystemUtility.Misc.EnUk);
                         }
                         else
                         {
                             // Any other property type ends the process without changing the
                             // setting.
                             Environment.Exit(426144);
-                            propObj = pv;
+                            propObj = propValue;
                         }
-                        uo.SetValue(to, propObj, new object[] { });
-                        string tins = string.Format("The property {0} was set to {1}", pn, pv);
-                        AppLogger.Instance.LogInfo("SetProp", tins);
+                        propInfo.SetValue(settings, propObj);
+                        string info = string.Format("The property {0} was set to {1}", propName, propValue);
+                        AppLogger.Instance.LogInfo("SetProp", info);
 
                         BingoUtil.SaveDefaultSetttings();
                     }
                     catch (Exception ex)
                     {
-                        string terr = string.Format("The property {0} has an invalid value:{1}", pn, pv);
+                        string emsg = string.Format("The property {0} has an invalid value:{1}", propName, propValue);
                         AppLogger.Instance.LogError("SetPropertyUI", "Property invoke failed", ex);
-                        MessageBox.Show(terr, "Invalid Value");
+                        MessageBox.Show(emsg, "Invalid Value");
                     }
                 }
                 else
@@ -401,7 +401,7 @@ namespace CymeLia
             {
                 // True only when a .bng card file is opened from the command line. MainForm
                 // receives the negation of this flag.
-                bool isüperactive = false;
+                bool hasCardFile = false;
                 string filePath = "";
                 try
                 {
@@ -412,7 +412,7 @@ namespace CymeLia
                     if (argPath.EndsWith("bng") && File.Exists(argPath))
                     {
                         filePath = argPath;
-                        isüperactive = true;
+                        hasCardFile = true;
                     }
                     else if (argPath.EndsWith("bnz") && File.Exists(argPath))
                     {
@@ -437,18 +437,18 @@ namespace CymeLia
                 {
                     // Any failure while probing the argument falls back to the editor with no
                     // file.
-                    isüperactive = false;
+                    hasCardFile = false;
                 }
 
                 MainForm mainForm;
-                mainForm = new MainForm(!isüperactive);
+                mainForm = new MainForm(!hasCardFile);
                 mainForm.LicenseUIRequest += new EventHandler(Form_LicenseUIRequest);
 
                 // The purchase controls show only while unregistered. Form_LicenseUIRequest
                 // refreshes them after the key dialog.
                 mainForm.ShowPurchaseButton = BingoUtil.AppRegistrationMode != ApplicationStatus.RegisteredGenUS;
                 mainForm.ShowLinkLabelLicenseKey = BingoUtil.AppRegistrationMode != ApplicationStatus.RegisteredGenUS;
-                if (isüperactive)
+                if (hasCardFile)
                 {
                     // The file is opened before Application.Run, so it is loaded when the form
                     // first appears.
