@@ -28,7 +28,7 @@ namespace BingoLogic
         #region Members
         Rectangle mClientRectangle;
         string mBingoNoItem;
-        TushBox mTushBox = new TushBox();
+        CellSize mCellSize = new CellSize();
         bool mDrawWaterMarks;
         #endregion
 
@@ -332,16 +332,16 @@ namespace BingoLogic
         }
         protected PointF GridToClient(Point pPoint, BingoBoard pBingo)
         {
-            return GridToClient((float)pPoint.X, (float)pPoint.Y, pBingo);
+            return GridToClient(pPoint.X, pPoint.Y, pBingo);
         }
         /// <summary>
-        /// Reads the sizes in mTushBox, so CalcColumnWidthAndRowHeight has to run first.
+        /// Reads the sizes in mCellSize, so CalcColumnWidthAndRowHeight has to run first.
         /// </summary>
         protected PointF GridToClient(float pX, float pY, BingoBoard pBingo)
         {
-            float aX = pX * (mTushBox.ColumnWidth + pBingo.Properties.GridWidth);
+            float aX = pX * (mCellSize.ColumnWidth + pBingo.Properties.GridWidth);
             aX += (pBingo.Properties.GridWidth);
-            float aY = pY * (mTushBox.RowHeight + pBingo.Properties.GridWidth);
+            float aY = pY * (mCellSize.RowHeight + pBingo.Properties.GridWidth);
             aY += (pBingo.Properties.GridWidth);
 
             return new PointF(aX, aY);
@@ -354,13 +354,13 @@ namespace BingoLogic
                 float aH = mClientRectangle.Height;
                 // Example: width 500, 5 columns, GridWidth 2 gives 100 - (10 + 1) = 89. Unlike
                 // GetRectForGrid, row height divides by Rows, not Rows + 1.
-                mTushBox.ColumnWidth = (aW / pBingo.Columns) - ((pBingo.Properties.GridWidth * pBingo.Columns) + 1);
-                mTushBox.RowHeight = (aH / pBingo.Rows) - ((pBingo.Properties.GridWidth * pBingo.Rows) + 1);
+                mCellSize.ColumnWidth = (aW / pBingo.Columns) - ((pBingo.Properties.GridWidth * pBingo.Columns) + 1);
+                mCellSize.RowHeight = (aH / pBingo.Rows) - ((pBingo.Properties.GridWidth * pBingo.Rows) + 1);
             }
             else
             {
-                mTushBox.ColumnWidth = 20;
-                mTushBox.RowHeight = 20;
+                mCellSize.ColumnWidth = 20;
+                mCellSize.RowHeight = 20;
             }
         }
         #endregion
@@ -369,12 +369,12 @@ namespace BingoLogic
     /// <summary>
     /// Holds the cell sizes. Dispose does nothing.
     /// </summary>
-    public class TushBox : IDisposable
+    public class CellSize : IDisposable
     {
         public float ColumnWidth = 0;
         public float RowHeight = 0;
 
-        public TushBox()
+        public CellSize()
         {
         }
 

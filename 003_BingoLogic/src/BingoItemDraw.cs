@@ -276,7 +276,7 @@ public class BingoItemDraw
 
     protected PointF GridToClient(Point pPoint, BingoBoard pBingo)
     {
-        return GridToClient((float)pPoint.X, (float)pPoint.Y, pBingo);
+        return GridToClient(pPoint.X, pPoint.Y, pBingo);
     }
 
     protected PointF GridToClient(float pX, float pY, BingoBoard pBingo)
