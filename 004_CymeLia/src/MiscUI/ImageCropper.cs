@@ -13,7 +13,6 @@ namespace CymeLia.MiscUI
     {
         private System.ComponentModel.IContainer components;
 
-        private EventHandler ImageCropChangedEvent;
         private Color mSelectionRectColor = Color.Black;
         private float mSelectionRectWidth = 1.3f;
 
@@ -45,34 +44,7 @@ namespace CymeLia.MiscUI
             this.Cursor = Cursors.Cross;
         }
 
-        public event EventHandler ImageCropChanged
-        {
-            add
-            {
-                // A compare-and-swap loop. It retries if another thread replaced the delegate
-                // between the read and the swap.
-                var oldEventHandler = this.ImageCropChangedEvent;
-                EventHandler assumed;
-                do
-                {
-                    assumed = oldEventHandler;
-                    var newEventHandler = (EventHandler)System.Delegate.Combine(assumed, value);
-                    oldEventHandler = System.Threading.Interlocked.CompareExchange(ref this.ImageCropChangedEvent, newEventHandler, assumed);
-                } while (oldEventHandler != assumed);
-            }
-
-            remove
-            {
-                var oldEventHandler = this.ImageCropChangedEvent;
-                EventHandler assumed;
-                do
-                {
-                    assumed = oldEventHandler;
-                    var newEventHandler = (EventHandler)System.Delegate.Remove(assumed, value);
-                    oldEventHandler = System.Threading.Interlocked.CompareExchange(ref this.ImageCropChangedEvent, newEventHandler, assumed);
-                } while (oldEventHandler != assumed);
-            }
-        }
+        public event EventHandler ImageCropChanged;
 
         public Image Image
         {
@@ -319,9 +291,9 @@ namespace CymeLia.MiscUI
             }
 
             // Raised even when no new bitmap was made, so CroppedImage may be unchanged.
-            if (this.ImageCropChangedEvent != null)
+            if (this.ImageCropChanged != null)
             {
-                this.ImageCropChangedEvent(this, EventArgs.Empty);
+                this.ImageCropChanged(this, EventArgs.Empty);
             }
         }
     }
