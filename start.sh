@@ -8,8 +8,8 @@ set -eu
 here=$(cd "$(dirname "$0")" && pwd)
 program=${1:-}
 case "$program" in
-  CymeLia) part=004_CymeLia ;;
-  AutoUpdates) part=001_AutoUpdates ;;
+  CymeLia) part=CymeLia ;;
+  AutoUpdates) part=AutoUpdates ;;
   *) echo "usage: $0 CymeLia|AutoUpdates [args...]" >&2; exit 2 ;;
 esac
 shift
